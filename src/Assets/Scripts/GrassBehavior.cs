@@ -32,7 +32,7 @@ public class GrassBehavior : MonoBehaviour
 	}
 
 
-	void onTriggerEnter2D(Collider coll)
+	void OnTriggerEnter2D(Collider2D coll)
 	{
 		if (coll.gameObject.tag == "Tree") {
 			transform.position = RandomizePosition ();
