@@ -50,4 +50,105 @@ public class GameTests
 		Assert.Null (GameObject.Find ("BossHealth"));
 		Assert.Equal ("Score: 0", gm.killLabel.text);
 	}
+
+	[Fact]
+	public void KeysAndDiagonalsWalkThePlayerWithTheWalkSound ()
+	{
+		Game ();
+		var body = Player.GetComponent<Rigidbody2D> ();
+		var controls = Player.GetComponent<PlayerControls> ();
+		float diagonal = controls.speed / 60 * controls.diagSpeedFactor;
+		foreach (var (keys, x, y) in new [] { ("W", 0, 1), ("S", 0, -1), ("A", -1, 0), ("D", 1, 0), ("W D", 1, 1), ("S D", 1, -1), ("S A", -1, -1), ("W A", -1, 1) }) {
+			body.velocity = new Vector2 ();
+			Vector3 start = Player.transform.position;
+			Host.Run (keys + " *2");
+			float speed = x != 0 && y != 0 ? diagonal : controls.speed;
+			Assert.Equal (new [] { x * speed, y * speed }, new [] { body.velocity.x, body.velocity.y });
+			Assert.Equal (new [] { x, y }, new [] { System.Math.Sign (Player.transform.position.x - start.x), System.Math.Sign (Player.transform.position.y - start.y) });
+		}
+		Assert.Equal (1, Played ("walk"));
+	}
+
+	[Fact]
+	public void GunAndSpriteTurnToTheMouse ()
+	{
+		Game ();
+		Transform gun = Player.transform.FindChild ("Gun");
+		foreach (var (x, y, direction) in new [] { (3, 0, 1), (0, 3, 3), (-3, -0.1f, 2), (0, -3, 0) }) {
+			Host.Run (Mouse (Player.transform.position + new Vector3 (x, y, 0)));
+			Assert.Equal (direction, Player.GetComponent<Animator> ().GetInteger ("direction"));
+			Assert.Equal (x / 3f, gun.right.x, 2);
+			Assert.Equal (y / 3f, gun.right.y, 2);
+		}
+	}
+
+	[Fact]
+	public void Mouse0ShootsPooledBulletsTowardTheMouseAtTheFireRate ()
+	{
+		Game ();
+		Host.Run (Mouse (Player.transform.position + new Vector3 (0, 4, 0)) + "Mouse0 *60");
+		Assert.InRange (Played ("shoot"), 5, 6);
+		Assert.NotEmpty (ActiveBullets);
+		Assert.All (ActiveBullets, b => Assert.True (b.isPlayer && System.Math.Abs (b.GetComponent<Rigidbody2D> ().velocity.y - 10) < 0.01f));
+	}
+
+	[Fact]
+	public void WithoutAFireRateEachFrameShootsAndThePoolGrowsOrRunsDry ()
+	{
+		Game ();
+		Player.transform.FindChild ("Gun").GetComponent<Weapon> ().fireRate = 0;
+		int pool = gm.bulletPool.Count;
+		Host.Run (Mouse (new Vector3 (6, -2, 0)) + "Mouse0 *30");
+		Assert.Equal (30, ActiveBullets.Count);
+		Assert.Equal (0, Played ("shoot"));
+		Assert.True (gm.bulletPool.Count >= 30 && gm.bulletPool.Count > pool);
+		gm.bulletPoolWillGrow = false;
+		for (int i = 0; i < gm.bulletPool.Count; i++)
+			gm.getBullet (new Vector2 (), false);
+		Assert.Null (gm.getBullet (new Vector2 (), true));
+	}
+
+	[Fact]
+	public void BulletsGoBackToThePoolOffScreenOrOnATree ()
+	{
+		Game ();
+		Vector3 tree = GameObject.FindWithTag ("Tree").transform.position;
+		var atTree = gm.getBullet (new Vector2 (tree.x - 1.5f, tree.y), true);
+		var away = gm.getBullet (new Vector2 (-4, 0), true);
+		atTree.GetComponent<Rigidbody2D> ().velocity = new Vector2 (10, 0);
+		away.GetComponent<Rigidbody2D> ().velocity = new Vector2 (-10, 0);
+		Host.Run ("*10");
+		Assert.False (atTree.GetComponent<BulletBehavior> ().isActive);
+		Assert.Equal (gm.transform.position, atTree.transform.position);
+		Assert.Equal (0, atTree.GetComponent<Rigidbody2D> ().velocity.x);
+		Assert.True (away.GetComponent<BulletBehavior> ().isActive);
+		Host.Run ("*10");
+		Assert.False (away.GetComponent<BulletBehavior> ().isActive);
+	}
+
+	[Fact]
+	public void TheCameraFollowsThePlayerWithinItsBoundsAndStaysOnceItIsGone ()
+	{
+		Game ();
+		Transform camera = Camera.main.transform;
+		var follow = camera.GetComponent<CameraFollow> ();
+		Player.transform.position = new Vector3 (0.5f, 1, 0);
+		Host.Run ("");
+		Assert.Equal (new Vector3 (0.5f, 1, -10), camera.position);
+		Player.transform.position = new Vector3 (20, -20, 0);
+		Host.Run ("");
+		Assert.Equal (new Vector3 (follow.xMax, follow.yMin, -10), camera.position);
+		Object.Destroy (Player);
+		Host.Run ("*2");
+		Assert.Equal (new Vector3 (follow.xMax, follow.yMin, -10), camera.position);
+	}
+
+	[Fact]
+	public void ASpriteLowerOnScreenDrawsInFront ()
+	{
+		Game ();
+		var enemy = gm.getEnemy (new Vector2 (3, -4), false, false);
+		Host.Run ("");
+		Assert.True (enemy.GetComponent<SpriteRenderer> ().sortingOrder > Player.GetComponent<SpriteRenderer> ().sortingOrder);
+	}
 }

@@ -187,7 +187,7 @@ public class GameManagerScript : MonoBehaviour
 
     public GameObject getBullet(Vector2 position, bool isPlayer)
     {
-        for (int i = 0; i < bulletPoolSize; i++)
+        for (int i = 0; i < bulletPool.Count; i++)
         {
             if (!bulletPool[i].GetComponent<BulletBehavior>().isActive)
             {
@@ -207,7 +207,7 @@ public class GameManagerScript : MonoBehaviour
         {
             GameObject bullet = (GameObject)Instantiate(bulletPrefab, transform.position, transform.rotation);
             bulletPool.Add(bullet);
-            return bullet;
+            return getBullet(position, isPlayer);
         }
       
         return null;
