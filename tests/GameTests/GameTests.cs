@@ -151,4 +151,97 @@ public class GameTests
 		Host.Run ("");
 		Assert.True (enemy.GetComponent<SpriteRenderer> ().sortingOrder > Player.GetComponent<SpriteRenderer> ().sortingOrder);
 	}
+
+	[Fact]
+	public void SpawnersBringMeleeRangedAndAntsJustOffScreen ()
+	{
+		Game (spawners: true);
+		var seen = new HashSet<GameObject> ();
+		for (int i = 0; i < 400; i++) {
+			Host.Run ("");
+			foreach (var enemy in Object.FindObjectsOfType<enemy_script> ().Where (e => e.isActive && seen.Add (e.gameObject))) {
+				Vector3 v = Camera.main.WorldToViewportPoint (enemy.transform.position);
+				Assert.True (v.x <= 0 || v.x >= 1 || v.y <= 0 || v.y >= 1);
+			}
+		}
+		Assert.Contains (seen, gm.enemyPool.Contains);
+		Assert.Contains (seen, gm.rangeEnemyPool.Contains);
+		Assert.Contains (seen, gm.antPool.Contains);
+	}
+
+	[Fact]
+	public void FullPoolsGiveNoEnemyAndEnemyBulletsSpareEnemies ()
+	{
+		Game ();
+		for (int i = 0; i < 20; i++)
+			Assert.Contains (gm.getEnemy (new Vector2 (5, 3), false, false), gm.enemyPool);
+		Assert.Null (gm.getEnemy (new Vector2 (5, 3), false, false));
+		for (int i = 0; i < 3; i++)
+			Assert.Contains (gm.getEnemy (new Vector2 (-5, 3), false, true), gm.antPool);
+		Assert.Null (gm.getEnemy (new Vector2 (-5, 3), false, true));
+		Host.Run ("");
+		for (int i = 0; i < 3; i++)
+			gm.getBullet (gm.enemyPool [0].transform.position, false);
+		Host.Run ("");
+		Assert.All (gm.enemyPool, e => Assert.True (e.GetComponent<enemy_script> ().isActive));
+		Assert.Equal (0, gm.monsterKills + Played ("hit"));
+	}
+
+	[Fact]
+	public void EnemiesChaseAndFaceThePlayerAndStopWhileTouchingIt ()
+	{
+		Game ();
+		var right = gm.getEnemy (new Vector2 (4, -2), false, false);
+		var left = gm.getEnemy (new Vector2 (-6, -2), false, false);
+		Host.Run ("*30");
+		Assert.Equal (-right.GetComponent<enemy_script> ().maxSpeed, right.GetComponent<Rigidbody2D> ().velocity.x, 3);
+		Assert.True (right.transform.position.x < 4 && left.transform.position.x > -6);
+		Assert.Equal (new [] { 1f, -1f }, new [] { right.transform.right.x, left.transform.right.x }.Select (x => (float)System.Math.Round (x, 3)));
+		right.transform.position = Player.transform.position + new Vector3 (0.5f, 0, 0);
+		Host.Run ("*2");
+		Assert.Equal (0, right.GetComponent<Rigidbody2D> ().velocity.x);
+		Player.transform.position += new Vector3 (0, 3, 0);
+		Host.Run ("*2");
+		Assert.True (right.GetComponent<Rigidbody2D> ().velocity.y > 1);
+		gm.enemyPool [5].GetComponent<enemy_script> ().health = 1;
+		Host.Run ("");
+		Assert.Equal (3, gm.enemyPool [5].GetComponent<enemy_script> ().health);
+	}
+
+	[Fact]
+	public void ThreeHitsKillAnEnemyForTheScoreAndSometimesDropAHealthPack ()
+	{
+		Game ();
+		int kills = 0;
+		GameObject pack = null;
+		while (pack == null && kills < 40) {
+			var enemy = gm.getEnemy (new Vector2 (4, 2), false, false);
+			Host.Run ("");
+			for (int i = 0; i < 3; i++)
+				gm.getBullet (enemy.transform.position, true);
+			Host.Run ("");
+			kills++;
+			Assert.False (enemy.GetComponent<enemy_script> ().isActive);
+			Assert.Equal (gm.transform.position, enemy.transform.position);
+			Assert.Equal ("Score: " + kills, gm.killLabel.text);
+			Assert.Empty (ActiveBullets);
+			pack = GameObject.FindWithTag ("Health Pack");
+		}
+		Assert.Equal (new [] { 4f, 2f }, new [] { pack.transform.position.x, pack.transform.position.y }.Select (c => (float)System.Math.Round (c)));
+		Assert.Equal (new [] { 3 * kills, kills }, new [] { Played ("hit"), Played ("enemy death") });
+	}
+
+	[Fact]
+	public void RangedEnemiesFireAtThePlayerEveryTimerMax ()
+	{
+		Game ();
+		var enemy = gm.getEnemy (new Vector2 (-5, -2), true, false);
+		int frames = 0;
+		while (ActiveBullets.Count == 0 && frames++ < 300)
+			Host.Run ("");
+		Assert.InRange (frames, 175, 185);
+		var shot = ActiveBullets.Single ();
+		Assert.False (shot.isPlayer);
+		Assert.Equal (enemy.GetComponent<EnemyShoot> ().bulletSpeed, shot.GetComponent<Rigidbody2D> ().velocity.x, 3);
+	}
 }

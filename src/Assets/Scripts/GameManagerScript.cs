@@ -141,7 +141,7 @@ public class GameManagerScript : MonoBehaviour
     public GameObject getEnemy(Vector2 position, bool isRangeEnemy, bool isAnt)
     {
 
-		if (!isRangeEnemy) {
+		if (!isRangeEnemy && !isAnt) {
 			for (int i = 0; i < enemyPoolSize; i++) {
 				if (!enemyPool [i].GetComponent<enemy_script> ().isActive) {
 					enemyPool [i].GetComponent<enemy_script> ().isActive = true;
@@ -165,7 +165,7 @@ public class GameManagerScript : MonoBehaviour
 			return null;
 		} else if (isAnt) {
 
-			for (int i = 0; i < enemyPoolSize; i++) {
+			for (int i = 0; i < antPoolSize; i++) {
 				if (!antPool [i].GetComponent<enemy_script> ().isActive) {
 
 					antPool [i].GetComponent<enemy_script> ().isActive = true;
@@ -217,6 +217,7 @@ public class GameManagerScript : MonoBehaviour
     public void returnBullet(GameObject bullet)
     {
         bullet.GetComponent<BulletBehavior>().isActive = false;
+        bullet.GetComponent<BulletBehavior>().isPlayer = false;
         bullet.transform.position = transform.position;
         bullet.GetComponent<Rigidbody2D>().velocity = new Vector2(0.0f, 0.0f);
     }
