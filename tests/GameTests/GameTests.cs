@@ -244,4 +244,91 @@ public class GameTests
 		Assert.False (shot.isPlayer);
 		Assert.Equal (enemy.GetComponent<EnemyShoot> ().bulletSpeed, shot.GetComponent<Rigidbody2D> ().velocity.x, 3);
 	}
+
+	[Fact]
+	public void AnEnemyBulletTakesTwoHeartsThenThePlayerBlinksUnhurtByBulletsAndItsOwn ()
+	{
+		Game ();
+		var stats = Player.GetComponent<PlayerStats> ();
+		Assert.Equal (10, Hearts.childCount);
+		gm.getBullet (Player.transform.position, true);
+		Host.Run ("*2");
+		var bullet = gm.getBullet (Player.transform.position, false);
+		Host.Run ("");
+		Assert.Equal (new [] { 80, 8 }, new [] { stats.health, Hearts.childCount });
+		Assert.False (bullet.GetComponent<BulletBehavior> ().isActive);
+		Assert.Equal (1, Played ("damage"));
+		var sprite = Player.GetComponent<SpriteRenderer> ();
+		var shown = new List<bool> ();
+		for (int i = 0; i < 70; i++) {
+			if (i < 55)
+				gm.getBullet (Player.transform.position, false);
+			Host.Run ("");
+			shown.Add (sprite.enabled);
+		}
+		Assert.Equal (80, stats.health);
+		Assert.Equal (new [] { true, false, true, false, true }, shown.Where ((s, i) => i == 0 || s != shown [i - 1]));
+	}
+
+	[Fact]
+	public void TouchingAnEnemyTakesOneHeartAndAHealthPackGivesItBack ()
+	{
+		Game ();
+		var stats = Player.GetComponent<PlayerStats> ();
+		var enemy = gm.getEnemy (new Vector2 (4, -2), false, false);
+		Host.Run ("");
+		enemy.transform.position = Player.transform.position + new Vector3 (0.5f, 0, 0);
+		Host.Run ("");
+		Assert.Equal (new [] { 90, 9 }, new [] { stats.health, Hearts.childCount });
+		var pack = (GameObject)Object.Instantiate (gm.enemyPrefab.GetComponent<enemy_script> ().healthPrefab, Player.transform.position, Quaternion.identity);
+		Host.Run ("");
+		Assert.Equal (new [] { 100, 10 }, new [] { stats.health, Hearts.childCount });
+		Assert.True (pack == null);
+	}
+
+	[Fact]
+	public void TheLastHeartGoesAndTheGameIsOverWithoutAThrow ()
+	{
+		Game ();
+		Player.GetComponent<PlayerStats> ().health = 10;
+		for (int i = 1; i < 10; i++)
+			Object.Destroy (Hearts.GetChild (i).gameObject);
+		var enemy = gm.getEnemy (new Vector2 (4, 2), false, false);
+		Host.Run ("");
+		gm.getBullet (Player.transform.position, false);
+		Host.Run ("*2");
+		Assert.Equal (0, Hearts.childCount);
+		Assert.True (gm.gameOverPanel.activeSelf);
+		Assert.Null (Player);
+		Host.Run ("*30");
+		Assert.True (enemy.transform.position.x < 4);
+	}
+
+	[Fact]
+	public void EscapePausesAndTheButtonsResumeRestartGoBackToTheMenuAndExit ()
+	{
+		Game ();
+		Host.Run ("Escape");
+		float time = Time.time;
+		Host.Run ("*10");
+		Assert.True (gm.pausePanel.activeSelf);
+		Assert.Equal (new [] { 0, time }, new [] { Time.timeScale, Time.time });
+		Host.Run ("Escape");
+		Assert.False (gm.pausePanel.activeSelf);
+		Assert.Equal (1, Time.timeScale);
+		Host.Run ("");
+		Host.Run ("Escape");
+		Host.Run ("ResumeGame");
+		Assert.False (gm.pausePanel.activeSelf);
+		Assert.True (Time.time > time);
+		Host.Run ("Escape");
+		Host.Run ("Restart *2");
+		Assert.Equal (1, SceneManager.loadedScene);
+		Assert.True (gm == null && GameObject.Find ("Player") != null && Time.timeScale == 1);
+		Host.Run ("BackToMenu");
+		Assert.Equal (0, SceneManager.loadedScene);
+		Host.Run ("StartGame *2");
+		Host.Run ("ExitGame *5");
+		Assert.True (Application.quitting);
+	}
 }

@@ -26,7 +26,7 @@ public class PlayerHealthDisplay : MonoBehaviour
     public void DecreaseHealth(int num)
     {
         int childNum = this.gameObject.transform.childCount;
-		for (int i = 0; i <  num / 10; i++)
+		for (int i = 0; i <  num / 10 && i < childNum; i++)
         {
             Destroy(gameObject.transform.GetChild(i).gameObject);        
         }
