@@ -331,4 +331,32 @@ public class GameTests
 		Host.Run ("ExitGame *5");
 		Assert.True (Application.quitting);
 	}
+
+	[Fact]
+	public void TheBossComesAtFiftyKillsSweepsBulletsAndDiesOnItsBar ()
+	{
+		Game ();
+		gm.monsterKills = gm.killsToSpawnBoss - 1;
+		Host.Run ("*30");
+		Assert.Null (GameObject.Find ("Boss"));
+		gm.monsterKills = gm.killsToSpawnBoss;
+		Host.Run ("");
+		Assert.Equal (1, Played ("boss spawn"));
+		gm.monsterKills++;
+		Host.Run ("*30");
+		var boss = GameObject.Find ("Boss");
+		var bar = GameObject.Find ("BossHealth").GetComponent<Slider> ();
+		Assert.Contains (ActiveBullets, b => !b.isPlayer);
+		var bossStats = boss.GetComponent<BossStats> ();
+		for (int i = 0; i < 3; i++)
+			gm.getBullet (new Vector2 (), false);
+		Host.Run ("");
+		gm.getBullet (new Vector2 (), true);
+		Host.Run ("*2");
+		Assert.Equal (1 - 1 / bossStats.maxHealth, bar.value, 3);
+		for (int i = 1; i < bossStats.maxHealth; i++)
+			gm.getBullet (new Vector2 (), true);
+		Host.Run ("");
+		Assert.True (boss == null && !bar.gameObject.activeSelf);
+	}
 }

@@ -131,7 +131,7 @@ public class GameManagerScript : MonoBehaviour
 
 
 
-		BossStats s = new BossStats ();
+		BossStats s = newBoss.GetComponent<BossStats> ();
 		s.bossSpawn.PlayOneShot (s.spawn, 99f);
 
 	}
