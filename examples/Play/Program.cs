@@ -62,6 +62,7 @@ public static class Host
 			status += " | " + score.GetComponent<Text> ().text
 				+ " | enemies " + Object.FindObjectsOfType<enemy_script> ().Count (e => e.isActive)
 				+ " bullets " + Object.FindObjectsOfType<BulletBehavior> ().Count (b => b.isActive)
+				+ " grass " + Object.FindObjectsOfType<GrassBehavior> ().Length
 				+ " | boss " + (GameObject.Find ("BossHealth") is GameObject bar ? bar.GetComponent<Slider> ().value.ToString ("0.00", CultureInfo.InvariantCulture) : "-");
 		if (GameObject.Find ("Pause Panel") != null)
 			status += " | paused";

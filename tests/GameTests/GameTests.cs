@@ -45,7 +45,7 @@ public class GameTests
 	{
 		Game ();
 		Assert.Equal (1, SceneManager.loadedScene);
-		Assert.Equal (new [] { 20, 20, 3 }, new [] { gm.enemyPool.Count, gm.rangeEnemyPool.Count, gm.antPool.Count });
+		Assert.Equal (new [] { 20, 20, 3, 10 }, new [] { gm.enemyPool.Count, gm.rangeEnemyPool.Count, gm.antPool.Count, gm.grassPool.Count });
 		Assert.True (gm.bulletPool.Count >= 20);
 		Assert.Null (GameObject.Find ("BossHealth"));
 		Assert.Equal ("Score: 0", gm.killLabel.text);
@@ -358,5 +358,34 @@ public class GameTests
 			gm.getBullet (new Vector2 (), true);
 		Host.Run ("");
 		Assert.True (boss == null && !bar.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AntsHideInGrassAndThreeShotsOnTheGrassRevealThem ()
+	{
+		Game ();
+		Assert.All (gm.grassPool, g => Assert.True (g.transform.position.x > -7 && g.transform.position.x < 7 && g.transform.position.y > -8.1f && g.transform.position.y < 8));
+		var grass = gm.grassPool [0].GetComponent<GrassBehavior> ();
+		var empty = gm.grassPool [1];
+		var ant = gm.getEnemy (grass.transform.position, false, true);
+		Host.Run ("");
+		Assert.Equal (ant, grass.occupant);
+		Assert.Equal (0, grass.gameObject.layer);
+		Assert.False (ant.GetComponent<SpriteRenderer> ().enabled || ant.GetComponent<BoxCollider2D> ().enabled);
+		for (int i = 0; i < 3; i++) {
+			gm.getBullet (grass.transform.position, false);
+			gm.getBullet (empty.transform.position, true);
+		}
+		Host.Run ("");
+		Assert.Equal (new [] { 3f, 3f }, new [] { grass.health, empty.GetComponent<GrassBehavior> ().health });
+		for (int i = 0; i < 3; i++)
+			gm.getBullet (grass.transform.position, true);
+		Host.Run ("");
+		Assert.True (grass == null);
+		Assert.True (ant.GetComponent<SpriteRenderer> ().enabled);
+		Vector3 tree = GameObject.FindWithTag ("Tree").transform.position;
+		empty.transform.position = tree;
+		Host.Run ("");
+		Assert.NotEqual (tree, empty.transform.position);
 	}
 }

@@ -80,6 +80,13 @@ public class GameManagerScript : MonoBehaviour
 			antPool.Add (ant);
 		}
 
+		grassPool = new List<GameObject> ();
+		//Fill Pool
+		for (int i = 0; i < grassPoolSize; i++) {
+			GameObject grass = (GameObject)Instantiate (grassPrefab, transform.position, transform.rotation);
+			grassPool.Add (grass);
+		}
+
 
 
 		bossHealthBar = GameObject.Find("BossHealth");
