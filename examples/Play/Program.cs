@@ -42,7 +42,7 @@ public static class Host
 
 	public static bool Press (string method)
 	{
-		var target = Object.FindObjectsOfType<MonoBehaviour> ().FirstOrDefault (b => Scenes.buttons.Contains (method) && b.GetType ().GetMethod (method) != null);
+		var target = Scenes.buttons.Contains (method) ? Object.FindObjectsOfType<MonoBehaviour> ().FirstOrDefault (b => b.GetType ().GetMethod (method) != null) : null;
 		target?.GetType ().GetMethod (method).Invoke (target, null);
 		return target != null;
 	}

@@ -1,12 +1,11 @@
 // The host's part: the two scenes as Unity's scene files would hold them, with the inspector's values.
-using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Scenes
 {
-	public const int GrassLayer = 8, AntLayer = 9, TreeLayer = 10;
+	const int GrassLayer = 8, AntLayer = 9, TreeLayer = 10;
 
 	// The UI buttons, each calling the method of its name.
 	public static readonly string[] buttons = { "StartGame", "ResumeGame", "Restart", "BackToMenu", "ExitGame" };
@@ -27,12 +26,11 @@ public static class Scenes
 		return go;
 	}
 
-	static BoxCollider2D Box (GameObject go, float side, bool trigger)
+	static void Box (GameObject go, float side, bool trigger)
 	{
 		var box = go.AddComponent<BoxCollider2D> ();
 		box.size = new Vector2 (side, side);
 		box.isTrigger = trigger;
-		return box;
 	}
 
 	static void Menu ()
