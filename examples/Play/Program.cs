@@ -31,7 +31,7 @@ public static class Host
 				frames = n;
 			else if (xy.Length == 2 && float.TryParse (xy [0], CultureInfo.InvariantCulture, out float x) && float.TryParse (xy [1], CultureInfo.InvariantCulture, out float y))
 				Input.mousePosition = new Vector3 (x, y, 0);
-			else if (char.IsLetter (word [0]) && Enum.TryParse (word, out KeyCode key))
+			else if (char.IsLetter (word [0]) && Enum.TryParse (word, out KeyCode key) && key.ToString () == word)
 				Input.held.Add (key);
 			else if (!Press (word))
 				Console.WriteLine ("no button calls " + word);
