@@ -135,13 +135,15 @@ namespace UnityEngine
 		static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)> ();
 		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)> ();
 
+		static (int, int) Pair (int layer1, int layer2) => (Math.Min (layer1, layer2), Math.Max (layer1, layer2));
+		static bool Ignored (int layer1, int layer2) => ignored.Contains (Pair (layer1, layer2));
+
 		public static void IgnoreLayerCollision (int layer1, int layer2, bool ignore = true)
 		{
-			var pair = (Math.Min (layer1, layer2), Math.Max (layer1, layer2));
 			if (ignore)
-				ignored.Add (pair);
+				ignored.Add (Pair (layer1, layer2));
 			else
-				ignored.Remove (pair);
+				ignored.Remove (Pair (layer1, layer2));
 		}
 
 		static bool Overlap (BoxCollider2D a, BoxCollider2D b)
@@ -170,8 +172,7 @@ namespace UnityEngine
 			for (int i = 0; i < boxes.Length; i++)
 				for (int j = i + 1; j < boxes.Length; j++) {
 					BoxCollider2D a = boxes [i], b = boxes [j];
-					int la = a.gameObject.layer, lb = b.gameObject.layer;
-					if (a.gameObject != b.gameObject && !ignored.Contains ((Math.Min (la, lb), Math.Max (la, lb))) && Overlap (a, b))
+					if (a.gameObject != b.gameObject && !Ignored (a.gameObject.layer, b.gameObject.layer) && Overlap (a, b))
 						now.Add ((a, b));
 				}
 			var before = touching;
