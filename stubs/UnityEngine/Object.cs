@@ -30,7 +30,7 @@ namespace UnityEngine
 
 		internal static void DestroyPending ()
 		{
-			foreach (var go in doomed.ToArray ())
+			foreach (var go in doomed)
 				Remove (go);
 			doomed.Clear ();
 		}
