@@ -107,7 +107,7 @@ public static class Scenes
 		playerStats.playerHealth = hearts.gameObject;
 		var controls = player.AddComponent<PlayerControls> ();
 		controls.Up = KeyCode.W; controls.Down = KeyCode.S; controls.Left = KeyCode.A; controls.Right = KeyCode.D;
-		controls.speed = 5; controls.diagSpeedFactor = 42.4f;
+		controls.speed = 5; controls.diagSpeedFactor = 0.7071f;
 		controls.ps = playerStats;
 		controls.rb2d = body;
 		player.AddComponent<PlayerSpriteRotation> ();

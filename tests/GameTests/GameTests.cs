@@ -15,7 +15,7 @@ public class GameTests
 	Transform Hearts => GameObject.Find ("PlayerHealth").transform;
 	List<BulletBehavior> ActiveBullets => Object.FindObjectsOfType<BulletBehavior> ().Where (b => b.isActive).ToList ();
 
-	// Starts the game from the menu and lets it settle; the spawners wait unless asked.
+	// Starts the game from the menu; the spawners wait unless asked.
 	GameManagerScript Game (bool spawners = false)
 	{
 		Scenes.Register ();
@@ -25,7 +25,7 @@ public class GameTests
 		Input.held.Clear ();
 		SceneManager.LoadScene (0);
 		PlayerLoop.Frame ();
-		Host.Run ("StartGame *3");
+		Host.Run ("StartGame");
 		foreach (var spawn in Object.FindObjectsOfType<EnemySpawn> ())
 			spawn.enabled = spawners;
 		AudioSource.played.Clear ();
@@ -45,8 +45,8 @@ public class GameTests
 	{
 		Game ();
 		Assert.Equal (1, SceneManager.loadedScene);
-		Assert.Equal (new [] { 20, 20, 3, 10 }, new [] { gm.enemyPool.Count, gm.rangeEnemyPool.Count, gm.antPool.Count, gm.grassPool.Count });
-		Assert.True (gm.bulletPool.Count >= 20);
+		Assert.Equal (new [] { 20, 20, 3, 10, 20 }, new [] { gm.enemyPool.Count, gm.rangeEnemyPool.Count, gm.antPool.Count, gm.grassPool.Count, gm.bulletPool.Count });
+		Assert.Empty (ActiveBullets);
 		Assert.Null (GameObject.Find ("BossHealth"));
 		Assert.Equal ("Score: 0", gm.killLabel.text);
 	}
@@ -57,7 +57,7 @@ public class GameTests
 		Game ();
 		var body = Player.GetComponent<Rigidbody2D> ();
 		var controls = Player.GetComponent<PlayerControls> ();
-		float diagonal = controls.speed / 60 * controls.diagSpeedFactor;
+		float diagonal = controls.speed * controls.diagSpeedFactor;
 		foreach (var (keys, x, y) in new [] { ("W", 0, 1), ("S", 0, -1), ("A", -1, 0), ("D", 1, 0), ("W D", 1, 1), ("S D", 1, -1), ("S A", -1, -1), ("W A", -1, 1) }) {
 			body.velocity = new Vector2 ();
 			Vector3 start = Player.transform.position;
@@ -93,15 +93,19 @@ public class GameTests
 	}
 
 	[Fact]
-	public void WithoutAFireRateEachFrameShootsAndThePoolGrowsOrRunsDry ()
+	public void WithoutAFireRateEachClickShootsOnceAndThePoolGrowsOrRunsDry ()
 	{
 		Game ();
 		Player.transform.FindChild ("Gun").GetComponent<Weapon> ().fireRate = 0;
 		int pool = gm.bulletPool.Count;
 		Host.Run (Mouse (new Vector3 (6, -2, 0)) + "Mouse0 *30");
-		Assert.Equal (30, ActiveBullets.Count);
+		Host.Run ("");
+		Host.Run ("Mouse0");
+		Assert.Equal (2, ActiveBullets.Count);
 		Assert.Equal (0, Played ("shoot"));
-		Assert.True (gm.bulletPool.Count >= 30 && gm.bulletPool.Count > pool);
+		for (int i = 0; i < pool; i++)
+			gm.getBullet (new Vector2 (), false);
+		Assert.True (gm.bulletPool.Count > pool);
 		gm.bulletPoolWillGrow = false;
 		for (int i = 0; i < gm.bulletPool.Count; i++)
 			gm.getBullet (new Vector2 (), false);
@@ -276,7 +280,10 @@ public class GameTests
 		Game ();
 		var stats = Player.GetComponent<PlayerStats> ();
 		var enemy = gm.getEnemy (new Vector2 (4, -2), false, false);
+		Vector3 start = Player.transform.position;
+		Player.transform.position = GameObject.FindWithTag ("Tree").transform.position;
 		Host.Run ("");
+		Player.transform.position = start;
 		enemy.transform.position = Player.transform.position + new Vector3 (0.5f, 0, 0);
 		Host.Run ("");
 		Assert.Equal (new [] { 90, 9 }, new [] { stats.health, Hearts.childCount });
@@ -340,10 +347,8 @@ public class GameTests
 		Host.Run ("*30");
 		Assert.Null (GameObject.Find ("Boss"));
 		gm.monsterKills = gm.killsToSpawnBoss;
-		Host.Run ("");
-		Assert.Equal (1, Played ("boss spawn"));
-		gm.monsterKills++;
 		Host.Run ("*30");
+		Assert.Equal (1, Played ("boss spawn"));
 		var boss = GameObject.Find ("Boss");
 		var bar = GameObject.Find ("BossHealth").GetComponent<Slider> ();
 		Assert.Contains (ActiveBullets, b => !b.isPlayer);
@@ -356,7 +361,7 @@ public class GameTests
 		Assert.Equal (1 - 1 / bossStats.maxHealth, bar.value, 3);
 		for (int i = 1; i < bossStats.maxHealth; i++)
 			gm.getBullet (new Vector2 (), true);
-		Host.Run ("");
+		Host.Run ("*2");
 		Assert.True (boss == null && !bar.gameObject.activeSelf);
 	}
 
@@ -383,6 +388,8 @@ public class GameTests
 		Host.Run ("");
 		Assert.True (grass == null);
 		Assert.True (ant.GetComponent<SpriteRenderer> ().enabled);
+		Host.Run ("");
+		Assert.Equal (1, gm.monsterKills);
 		Vector3 tree = GameObject.FindWithTag ("Tree").transform.position;
 		empty.transform.position = tree;
 		Host.Run ("");

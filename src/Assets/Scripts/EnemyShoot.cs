@@ -39,7 +39,7 @@ public class EnemyShoot : MonoBehaviour
 
 	void Shoot ()
 	{
-		if (playerObject != null) {
+		if (playerObject != null && this.GetComponent<enemy_script>().isActive) {
 			//Code for Aiming on player, just need From enemy to player to bullet
 			GameObject bulletObject;
 			Vector2 playerDirection;

@@ -120,7 +120,7 @@ public class GameManagerScript : MonoBehaviour
 		killLabel.text = "Score: " + monsterKills.ToString ();
 
 		//spawn boss code
-		if (monsterKills == killsToSpawnBoss) {
+		if (monsterKills == killsToSpawnBoss && !isBossSpawned) {
 			spawnBoss ();
 		}
 

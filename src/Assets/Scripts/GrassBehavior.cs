@@ -49,6 +49,7 @@ public class GrassBehavior : MonoBehaviour
 
 				occupant.GetComponent<AntBehavior> ().isHidden = false;
 				occupant.GetComponent<SpriteRenderer> ().enabled = true;
+				occupant.GetComponent<BoxCollider2D> ().enabled = true;
 				Destroy (this.gameObject);
 
 			}

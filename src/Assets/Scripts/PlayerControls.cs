@@ -31,29 +31,29 @@ public class PlayerControls : MonoBehaviour
 		//movement for diagonals
 		if (Input.GetKey (Up) && Input.GetKey (Right)) {
 			ps.playAudio ();
-			velocity.y = speed * Time.deltaTime * diagSpeedFactor;
-			velocity.x = speed * Time.deltaTime * diagSpeedFactor;
+			velocity.y = speed * diagSpeedFactor;
+			velocity.x = speed * diagSpeedFactor;
 			rb2d.velocity = velocity;
 		} 
 		else if (Input.GetKey (Down) && Input.GetKey (Right)) 
 		{
 			ps.playAudio ();
-			velocity.y = speed * Time.deltaTime * -1 * diagSpeedFactor;
-			velocity.x = speed * Time.deltaTime * diagSpeedFactor;
+			velocity.y = speed * -1 * diagSpeedFactor;
+			velocity.x = speed * diagSpeedFactor;
 			rb2d.velocity = velocity;
 		} 
 		else if (Input.GetKey (Down) && Input.GetKey (Left)) 
 		{
 			ps.playAudio ();
-			velocity.y = speed * Time.deltaTime * -1 * diagSpeedFactor;
-			velocity.x = speed * Time.deltaTime * -1 * diagSpeedFactor;
+			velocity.y = speed * -1 * diagSpeedFactor;
+			velocity.x = speed * -1 * diagSpeedFactor;
 			rb2d.velocity = velocity;
 		} 
 		else if (Input.GetKey (Up) && Input.GetKey (Left)) 
 		{
 			ps.playAudio ();
-			velocity.y = speed * Time.deltaTime * diagSpeedFactor;
-			velocity.x = speed * Time.deltaTime * -1 * diagSpeedFactor;
+			velocity.y = speed * diagSpeedFactor;
+			velocity.x = speed * -1 * diagSpeedFactor;
 			rb2d.velocity = velocity;
 		} 
 		//movement for 1 direction at a time

@@ -129,9 +129,9 @@ public class PlayerStats : MonoBehaviour
 			float randVolume = Random.Range (0.3f, 1f);
 
 			source.PlayOneShot (takeDmg, randVolume);
+			isInvulnerable = true;
+			invulnerableTimer = maxInvulnerableTime;
 		}
-		isInvulnerable = true;
-		invulnerableTimer = maxInvulnerableTime;
 	}
 
     

@@ -39,7 +39,7 @@ public class Weapon : MonoBehaviour
         //not holding LMB, semi-auto
         if (fireRate == 0)
         {
-			if (Input.GetKey (KeyCode.Mouse0)) 
+			if (Input.GetKeyDown (KeyCode.Mouse0)) 
 			{
 				Shoot ();
 			}
