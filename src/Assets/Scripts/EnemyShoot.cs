@@ -44,7 +44,6 @@ public class EnemyShoot : MonoBehaviour
 			GameObject bulletObject;
 			Vector2 playerDirection;
 			Vector2 playerPosition = new Vector2 (playerObject.transform.position.x, playerObject.transform.position.y);
-			Vector2 enemyPosition = new Vector2 (firePoint.position.x, firePoint.position.y);
 
 			bulletObject = gameManagerScript.getBullet (transform.position, false);
 			playerDirection = playerPosition - new Vector2 (GetComponentInParent<Transform> ().position.x, GetComponentInParent<Transform> ().position.y);

@@ -18,7 +18,6 @@ public class PlayerControls : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		Rigidbody2D body = GetComponent<Rigidbody2D>();
 	}
 	
 	// Update is called once per frame

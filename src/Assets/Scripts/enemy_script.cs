@@ -67,7 +67,7 @@ public class enemy_script : MonoBehaviour {
 			// play death sound, return self to the game manager, and increment kills
 			if (health <= 0) {
 				if(Random.Range(0,20) == 1) {
-					var powerup = Instantiate (healthPrefab, transform.position, transform.rotation) as GameObject;
+					Instantiate (healthPrefab, transform.position, transform.rotation);
 				}
 				death.PlayOneShot(deathSound);
 				gameManager.GetComponent<GameManagerScript>().returnEnemy(gameObject);
