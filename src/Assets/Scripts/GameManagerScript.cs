@@ -138,8 +138,8 @@ public class GameManagerScript : MonoBehaviour
 
 
 
-		BossStats s = newBoss.GetComponent<BossStats> ();
-		s.bossSpawn.PlayOneShot (s.spawn, 99f);
+		BossStats bossStats = newBoss.GetComponent<BossStats> ();
+		bossStats.bossSpawn.PlayOneShot (bossStats.spawn, 99f);
 
 	}
 		
