@@ -150,17 +150,17 @@ namespace UnityEngine
 	{
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
-		Transform up;
+		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform> ();
 
 		public Vector3 position {
-			get => up == null ? localPosition : up.position + up.rotation * localPosition;
-			set => localPosition = up == null ? value : Quaternion.Inverse (up.rotation) * (value - up.position);
+			get => parentTransform == null ? localPosition : parentTransform.position + parentTransform.rotation * localPosition;
+			set => localPosition = parentTransform == null ? value : Quaternion.Inverse (parentTransform.rotation) * (value - parentTransform.position);
 		}
 
 		public Quaternion rotation {
-			get => up == null ? localRotation : up.rotation * localRotation;
-			set => localRotation = up == null ? value : Quaternion.Inverse (up.rotation) * value;
+			get => parentTransform == null ? localRotation : parentTransform.rotation * localRotation;
+			set => localRotation = parentTransform == null ? value : Quaternion.Inverse (parentTransform.rotation) * value;
 		}
 
 		public Vector3 right => rotation * new Vector3 (1, 0, 0);
@@ -168,13 +168,13 @@ namespace UnityEngine
 
 		// Setting the parent keeps the world position and rotation.
 		public Transform parent {
-			get => up;
+			get => parentTransform;
 			set {
 				Vector3 p = position;
 				Quaternion r = rotation;
-				up?.children.Remove (this);
-				up = value;
-				up?.children.Add (this);
+				parentTransform?.children.Remove (this);
+				parentTransform = value;
+				parentTransform?.children.Add (this);
 				position = p;
 				rotation = r;
 			}
